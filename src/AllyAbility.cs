@@ -160,8 +160,7 @@ public class AllyAbility : PassiveAbility, IItemChecker {
 
 		isAlly = true;
 		ally = animal;
-		// animal here is the parameter, so this sets the ally's side, not this creature's.
-		animal.side = Animal.Side.Ally;
+		this.animal.side = Animal.Side.Ally;
 
 		pathFindAbility.SetTarget(this, ally.transform);
 

@@ -40,6 +40,7 @@ public class ParentAbility : Ability
 		for (int i = 0; i < childsCount; i++)
 		{
 			ChildAbility child = SpawnChild();
+			childs.Add(child);
 			child.animal.animalTransform.position = child.animal.animalTransform.position.RandomizeXZ(1f);
 		}
 

@@ -1,0 +1,8 @@
+/// <summary>
+/// Mission tasks.
+/// </summary>
+public enum TaskType
+{
+	GrowUp,
+	GrowAChild
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Venom stored for the poison attack; special food refills it.
+/// </summary>
+public class Venom : StatAbility
+{
+}
