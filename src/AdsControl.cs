@@ -55,7 +55,7 @@ public class AdsControl : MonoBehaviour
         // A second instance is deactivated so that only one controller shows ads.
         if (_instance == null) _instance = this;
         else if (_instance != this) gameObject.SetActive(false);
-        lastFreeModeAds = Time.time;
+        lastFreeModeAds = Time.realtimeSinceStartup;
     }
 
     void Start()
@@ -79,7 +79,7 @@ public class AdsControl : MonoBehaviour
                 // Shows only after 150 seconds without a timed ad and 10 seconds without damage.
                 if (AdsControl.lastFreeModeAds + 150 < Time.realtimeSinceStartup && playerHealth.lastDamage + 10 < Time.realtimeSinceStartup)
                 {
-                    lastFreeModeAds = Time.time;
+                    lastFreeModeAds = Time.realtimeSinceStartup;
                     AdInitializer.Instance.Show("lastDamage");
                 }
             }

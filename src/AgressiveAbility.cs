@@ -57,7 +57,7 @@ public class AgressiveAbility : PassiveAbility, IItemChecker {
 		if (otherAbility != null) {
 			pathFinder.SetTarget(this, otherAbility.animal.animalTransform);
 
-			var otherAnimal = otherAbility.GetComponent<Animal>();
+			var otherAnimal = otherAbility.animal;
 			if (otherAnimal != null && otherAnimal.side != animal.side && !otherAnimals.Contains(otherAnimal)) {
 				var otherHealth = otherAnimal.GetAbility<Health>();
 				if (otherHealth != null && otherHealth.Value > 0f) {

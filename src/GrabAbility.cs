@@ -251,6 +251,7 @@ public class GrabAbility : ActiveAbility, IItemChecker
         // Entering the trigger makes the bag the newest activator, so the Act call below picks it
         // up through Last().
         triggerCollider.OnTriggerEnter(bagFood.GetComponent<Collider>());
+        foodInMouth = null;
         Act();
         Player.Instance.GetAbility<BaseMoveAbility>().RemoveDeactivator(this);
     }
