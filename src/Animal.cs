@@ -173,35 +173,24 @@ public class Animal : MonoBehaviour
 
 	#region Collisions
 
-	// Each message goes over a copy, since checkers remove themselves.
-	protected void OnCollisionEnter(Collision col)
+	/// <summary>
+	/// Passes a message to every collision checker, over a copy, since checkers remove themselves.
+	/// </summary>
+	private void Forward(System.Action<Ability> message)
 	{
-		foreach (Ability ability in collisionCheckers.ToArray()) ability.AnimalOnCollisionEnter(col);
+		foreach (Ability ability in collisionCheckers.ToArray())
+		{
+			message(ability);
+		}
 	}
-	protected void OnCollisionStay(Collision col)
-	{
-		foreach (Ability ability in collisionCheckers.ToArray()) ability.AnimalOnCollisionStay(col);
-	}
-	protected void OnCollisionExit(Collision col)
-	{
-		foreach (Ability ability in collisionCheckers.ToArray()) ability.AnimalOnCollisionExit(col);
-	}
-	protected void OnTriggerEnter(Collider col)
-	{
-		foreach (Ability ability in collisionCheckers.ToArray()) ability.AnimalOnTriggerEnter(col);
-	}
-	protected void OnTriggerStay(Collider col)
-	{
-		foreach (Ability ability in collisionCheckers.ToArray()) ability.AnimalOnTriggerStay(col);
-	}
-	protected void OnTriggerExit(Collider col)
-	{
-		foreach (Ability ability in collisionCheckers.ToArray()) ability.AnimalOnTriggerExit(col);
-	}
-	protected void OnControllerColliderHit(ControllerColliderHit hit)
-	{
-		foreach (Ability ability in collisionCheckers.ToArray()) ability.AnimalOnControllerColliderHit(hit);
-	}
+
+	protected void OnCollisionEnter(Collision col) => Forward(ability => ability.AnimalOnCollisionEnter(col));
+	protected void OnCollisionStay(Collision col) => Forward(ability => ability.AnimalOnCollisionStay(col));
+	protected void OnCollisionExit(Collision col) => Forward(ability => ability.AnimalOnCollisionExit(col));
+	protected void OnTriggerEnter(Collider col) => Forward(ability => ability.AnimalOnTriggerEnter(col));
+	protected void OnTriggerStay(Collider col) => Forward(ability => ability.AnimalOnTriggerStay(col));
+	protected void OnTriggerExit(Collider col) => Forward(ability => ability.AnimalOnTriggerExit(col));
+	protected void OnControllerColliderHit(ControllerColliderHit hit) => Forward(ability => ability.AnimalOnControllerColliderHit(hit));
 
 	#endregion
 
