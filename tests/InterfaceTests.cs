@@ -403,6 +403,7 @@ public class InterfaceTests : GameTest, System.IDisposable
 	{
 		WriteFile("PLUGIN_KEYS_FILE", "plugin.keys", keys, true);
 		tutelaStarted.SetValue(null, false);
+		Tutela.TutelaSDK.APIKeys.Clear();
 		((IDictionary)typeof(FyberPluginEvents).GetField("listeners", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		var go = new GameObject("Sdk");
 		go.SetActive(false);
@@ -413,24 +414,29 @@ public class InterfaceTests : GameTest, System.IDisposable
 	}
 
 	[Fact]
-	public void SdksTakeOptOutAndEmailAndTutelaStartsWhenThePluginAllowsIt()
+	public void SdksTakeOptOutAndEmailAndStartWithTheirKeysOnceThePluginAllowsIt()
 	{
 		Sdks(OneAudienceId + "=audience-key\n" + TutelaId + "=tutela-key\n");
 		OneAudienceStart.OptOut();
 		OneAudienceStart.SetEmailAddress("player@example.com");
 		var sdk = Object.FindObjectOfType<OneAudienceUnity>();
 		Assert.Equal((true, "player@example.com"), (sdk.optedOut, sdk.emailAddress));
-		Assert.False((bool)tutelaStarted.GetValue(null));
+		Assert.Empty(sdk.appKeys);
+		Assert.Empty(Tutela.TutelaSDK.APIKeys);
 		FyberPluginEvents.Raise("StartAgeDependentPlugins");
-		Assert.True((bool)tutelaStarted.GetValue(null));
+		Assert.Equal(new[] { "audience-key" }, sdk.appKeys);
+		Assert.Equal(new[] { "tutela-key" }, Tutela.TutelaSDK.APIKeys);
 	}
 
-	[Fact]
-	public void TutelaWithoutAConfiguredKeyDoesNotStart()
+	[Theory]
+	[InlineData(OneAudienceId, "audience-key", "")]
+	[InlineData(TutelaId, "", "tutela-key")]
+	public void AnSdkWithoutAConfiguredKeyDoesNotStart(string id, string audienceKey, string tutelaKey)
 	{
-		Sdks(OneAudienceId + "=audience-key\n");
+		Sdks(id + "=" + audienceKey + tutelaKey + "\n");
 		FyberPluginEvents.Raise("StartAgeDependentPlugins");
-		Assert.False((bool)tutelaStarted.GetValue(null));
+		Assert.Equal(audienceKey, string.Concat(Object.FindObjectOfType<OneAudienceUnity>().appKeys));
+		Assert.Equal(tutelaKey, string.Concat(Tutela.TutelaSDK.APIKeys));
 	}
 
 	#endregion
