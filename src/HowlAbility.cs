@@ -13,6 +13,8 @@ public class HowlAbility : ActiveAbility
         base.AbilityStart();
         endurance = this.GetAbility<Endurance>();
         move = this.GetAbility<MoveAbility>();
+        // Its own activator keeps the howl available whenever it has no deactivators.
+        AddActivator(this);
     }
 
     public override void Act()

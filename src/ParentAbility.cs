@@ -68,6 +68,7 @@ public class ParentAbility : Ability
 
 			ChildAbility child = SpawnChild();
 			child.ForceStart();
+			child.GetAbility<AgeAbility>().Set(growUpAge);
 			child.animal.animalTransform.position = pos;
 
 			GrownChild grownChild = new GrownChild(child, pos);

@@ -114,6 +114,10 @@ public class SleepAbility : ActiveAbility, IItemChecker
 		{
 			animal.rb.constraints = constraints;
 		}
+		if (animal.cc != null)
+		{
+			animal.cc.enabled = true;
+		}
 
 		foreach (Ability ability in disabledAbilities)
 		{

@@ -12,8 +12,8 @@ public class SplashBloodAbility : Ability
 	{
 		if (GamePrefabs.Prefabs.useBlood)
 		{
+			// OnActivate subscribes OnDamage once health is known.
 			health = GetAbility<Health>();
-			health.Damaged += OnDamage;
 		}
 		else
 		{

@@ -32,34 +32,34 @@ public class AbilityTests : GameTest
 	[Fact]
 	public void ActivatorsAndDeactivatorsSwitchAnAbilityAndThePlayersButton()
 	{
-		HowlAbility howl = Spawn(typeof(Endurance), typeof(MoveAbility), typeof(HowlAbility)).GetAbility<HowlAbility>();
+		EatAbility eat = Spawn(typeof(Health), typeof(Satiety), typeof(EatAbility)).GetAbility<EatAbility>();
 		Host.Run(0.1f);
-		Assert.False(howl.active || howl.gameObject.activeSelf || howl.button.gameObject.activeSelf);
-		howl.AddActivator(howl.button);
-		Assert.True(howl.active && howl.gameObject.activeSelf && howl.button.gameObject.activeSelf && howl.button.interactable);
-		howl.AddDeactivator(Player.Instance);
-		Assert.False(howl.active || howl.gameObject.activeSelf || howl.button.gameObject.activeSelf || howl.button.interactable);
-		howl.RemoveDeactivator(Player.Instance);
-		Assert.True(howl.active && howl.button.gameObject.activeSelf && howl.button.interactable);
+		Assert.False(eat.active || eat.gameObject.activeSelf || eat.button.gameObject.activeSelf);
+		eat.AddActivator(eat.button);
+		Assert.True(eat.active && eat.gameObject.activeSelf && eat.button.gameObject.activeSelf && eat.button.interactable);
+		eat.AddDeactivator(Player.Instance);
+		Assert.False(eat.active || eat.gameObject.activeSelf || eat.button.gameObject.activeSelf || eat.button.interactable);
+		eat.RemoveDeactivator(Player.Instance);
+		Assert.True(eat.active && eat.button.gameObject.activeSelf && eat.button.interactable);
 	}
 
 	[Fact]
 	public void ADeactivatorCountsOnceAndAnActiveAbilityNeedsALiveActivator()
 	{
-		HowlAbility howl = Spawn(typeof(Endurance), typeof(MoveAbility), typeof(HowlAbility)).GetAbility<HowlAbility>();
+		EatAbility eat = Spawn(typeof(Health), typeof(Satiety), typeof(EatAbility)).GetAbility<EatAbility>();
 		var source = new GameObject("Source");
 		Host.Run(0.1f);
-		howl.AddActivator(source);
-		howl.AddDeactivator(source);
-		howl.AddDeactivator(source);
-		howl.RemoveDeactivator(source);
-		Assert.True(howl.active);
-		Assert.True(howl.RemoveActivator(source));
-		Assert.False(howl.active);
-		howl.AddActivator(source);
+		eat.AddActivator(source);
+		eat.AddDeactivator(source);
+		eat.AddDeactivator(source);
+		eat.RemoveDeactivator(source);
+		Assert.True(eat.active);
+		Assert.True(eat.RemoveActivator(source));
+		Assert.False(eat.active);
+		eat.AddActivator(source);
 		Object.Destroy(source);
 		Host.Run(0.1f);
-		Assert.False(howl.active || howl.button.gameObject.activeSelf);
+		Assert.False(eat.active || eat.button.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -233,11 +233,13 @@ public class AbilityTests : GameTest
 		btnCd cooldown = howl.button.gameObject.AddComponent<btnCd>();
 		howl.level = 4;
 		Host.Run(0.1f);
+		Assert.True(howl.active && howl.button.gameObject.activeSelf && howl.button.interactable);
 		SceneBuilder.Joystick(0f, 1f);
 		sprint.Enable();
 		Host.Run(2f);
 		Assert.Equal(4f, player.transform.position.z, 0.05f);
 		Assert.Equal(90f, endurance.Value, 0.1f);
+		// The howl button.
 		howl.Act();
 		Assert.Equal(100f, endurance.Value);
 		Assert.Equal(40f / 60f, cooldown.CD_multiplier, 0.001f);

@@ -102,7 +102,7 @@ public class FoodAndFightTests : GameTest
 	[Fact]
 	public void SleepingAtHomePausesAndRestoresHealthAndWakefulness()
 	{
-		Player player = Player(typeof(Health), typeof(Sleepinness), typeof(SleepAbility));
+		Player player = Player(typeof(Health), typeof(Sleepinness), typeof(MoveAbility), typeof(SleepAbility));
 		var home = new GameObject("Home");
 		home.transform.position = new Vector3(0f, 0f, 2f);
 		home.AddComponent<BoxCollider>().isTrigger = true;
@@ -120,6 +120,16 @@ public class FoodAndFightTests : GameTest
 		Assert.True(controls.activeSelf);
 		Assert.Equal(100f, Stat<Health>(player));
 		Assert.InRange(Stat<Sleepinness>(player), 99f, 100f);
+		WalksForward(player);
+	}
+
+	/// <summary>The joystick held forward for a second walks the player a unit.</summary>
+	static void WalksForward(Player player)
+	{
+		SceneBuilder.Joystick(0f, 1f);
+		float z = player.transform.position.z;
+		Host.Run(1f);
+		Assert.Equal(z + 1f, player.transform.position.z, 0.05f);
 	}
 
 	[Fact]
@@ -279,13 +289,14 @@ public class FoodAndFightTests : GameTest
 	[Fact]
 	public void WakefulnessRunningOutForcesASleepThatRefillsOnlyPartOfIt()
 	{
-		Player player = Player(typeof(Health), typeof(Sleepinness), typeof(SleepAbility));
+		Player player = Player(typeof(Health), typeof(Sleepinness), typeof(MoveAbility), typeof(SleepAbility));
 		player.GetAbility<Health>().Value = 40f;
 		player.GetAbility<Sleepinness>().Value = 0.01f;
 		Host.Run(9f);
 		Assert.Equal(100f, Stat<Health>(player));
 		Assert.InRange(Stat<Sleepinness>(player), 29f, 30f);
 		Assert.False(player.GetAbility<SleepAbility>().gameObject.activeSelf);
+		WalksForward(player);
 	}
 
 	[Fact]

@@ -101,8 +101,11 @@ public class GrowthTests : GameTest
 		Assert.Equal(1.5f, child.localScale.x);
 		Vector3 grewAt = child.position.XZ();
 		Restart();
-		Family();
-		Assert.True(Vector3.Distance(grewAt, Object.FindObjectOfType<Bot>().transform.position.XZ()) < 0.02f);
+		player = Family();
+		child = Object.FindObjectOfType<Bot>().transform;
+		Assert.True(Vector3.Distance(grewAt, child.position.XZ()) < 0.02f);
+		Assert.Equal(1.5f, child.localScale.x);
+		Assert.Same(player.GetAbility<ParentAbility>().growUpAge, child.GetComponentInChildren<AgeAbility>().currentAge);
 	}
 
 	[Fact]
@@ -190,6 +193,9 @@ public class GrowthTests : GameTest
 		health.ApplyDamage(null, "attack", 1f);
 		var blood = Object.FindObjectOfType<ParticleSystem>();
 		Assert.Equal(bot.transform.position, blood.transform.position);
+		// One hit, one splash: hiding it leaves none to find.
+		blood.gameObject.SetActive(false);
+		Assert.Null(Object.FindObjectOfType<ParticleSystem>());
 		Host.Run(5.1f);
 		Assert.False(blood);
 	}
