@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Health of the animal: damage lowers it, and the animal dies once, when it reaches 0.
+/// Health of the animal: damage lowers it, and the animal dies once, when it reaches 0; its other
+/// abilities are then held off.
 /// </summary>
 public class Health : StatAbility
 {
@@ -97,6 +98,14 @@ public class Health : StatAbility
 		if (Death != null)
 		{
 			Death(this, message);
+		}
+		// A dead creature does nothing of its own; its body stays for predators, eating and grabbing.
+		foreach (Ability other in animal.abilities)
+		{
+			if (other != this)
+			{
+				other.AddDeactivator(this);
+			}
 		}
 	}
 }

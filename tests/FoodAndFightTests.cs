@@ -67,7 +67,7 @@ public class FoodAndFightTests : GameTest
 	public void AnimalKilledByThePlayerBecomesFoodItEats()
 	{
 		Player player = Player(typeof(Health), typeof(Satiety), typeof(EatAbility), typeof(AttackAbility), typeof(PredatorAbility));
-		Bot prey = Bot(0f, 2f, Animal.Side.Enemy, typeof(Health));
+		Bot prey = Bot(0f, 2f, Animal.Side.Enemy, typeof(Health), typeof(MoveAbility), typeof(PathFindAbility), typeof(PeacefulAbility), typeof(AttackAbility), typeof(AgressiveAbility));
 		prey.GetAbility<Health>().corpseType = CorpseType.Medium;
 		player.GetAbility<AttackAbility>().damage = 100f;
 		player.GetAbility<Satiety>().Value = 40f;
@@ -148,6 +148,21 @@ public class FoodAndFightTests : GameTest
 		Vector3 at = wolf.transform.position;
 		Host.Run(2f);
 		Assert.False(wolf.GetAbility<AgressiveAbility>().activated);
+		Near(at, wolf.transform.position);
+		// Back in front of the wolf: it bites again until the player kills it, then lies still.
+		player.transform.position = at + wolf.transform.forward * 5f;
+		float health = Stat<Health>(player);
+		Host.Run(6f);
+		Assert.True(Stat<Health>(player) < health);
+		wolf.GetAbility<Health>().ApplyDamage(player, "attack", 100f);
+		health = Stat<Health>(player);
+		at = wolf.transform.position;
+		Host.Run(3f);
+		SceneBuilder.Joystick(0f, 1f);
+		Host.Run(0.5f);
+		SceneBuilder.Joystick(0f, 0f);
+		Host.Run(3f);
+		Assert.Equal(health, Stat<Health>(player));
 		Near(at, wolf.transform.position);
 	}
 
