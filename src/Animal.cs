@@ -15,7 +15,8 @@ public class Animal : MonoBehaviour
 	/// </summary>
 	public float size = 1f;
 	/// <summary>
-	/// Pulls an enabled CharacterController down every physics step.
+	/// Pulls an enabled CharacterController down every physics step, and the Rigidbody falls only
+	/// while it is on.
 	/// </summary>
 	public bool useGravity = true;
 
@@ -71,6 +72,10 @@ public class Animal : MonoBehaviour
 
 	protected void FixedUpdate()
 	{
+		if (rb != null)
+		{
+			rb.useGravity = useGravity;
+		}
 		if (useGravity && cc != null && cc.enabled)
 		{
 			cc.Move(Physics.gravity * Time.deltaTime);

@@ -193,24 +193,45 @@ public class AbilityTests : GameTest
 	#region Jumps
 
 	[Fact]
-	public void JumpLaunchesThePlayerAndALongJumpFliesUntilItLands()
+	public void AFrogWithABodyWalksAndItsJumpLiftsItOffTheGroundUntilItLands()
 	{
-		Player player = Spawn(typeof(Endurance), typeof(MoveAbility), typeof(JumpAbility), typeof(LongJumpAbility), typeof(FlightSpeedAbility), typeof(FlightVectorAbility), typeof(FatigueAbility));
-		Rigidbody body = player.gameObject.AddComponent<Rigidbody>();
-		JumpAbility jump = player.GetAbility<JumpAbility>();
+		Player frog = SceneBuilder.Creature<Player>("Frog", Vector3.zero, Animal.Side.Ally, true, typeof(Endurance), typeof(MoveAbility), typeof(JumpAbility));
+		// The frog's prefab holds a body and a capsule in place of a CharacterController.
+		Object.Destroy(frog.GetComponent<CharacterController>());
+		frog.gameObject.AddComponent<Rigidbody>();
+		frog.gameObject.AddComponent<CapsuleCollider>();
+		Host.Frame(0.02f);
+		SceneBuilder.Managers();
+		frog = Object.Instantiate(frog);
+		JumpAbility jump = frog.GetAbility<JumpAbility>();
 		jump.perLevelMultiplier = new[] { 1f, 2f };
 		jump.level = 1;
+		SceneBuilder.Joystick(0f, 1f);
+		Host.Run(1f);
+		Assert.Equal(0f, frog.transform.position.y, 3);
+		Assert.Equal(1f, frog.transform.position.z, 0.05f);
+		SceneBuilder.Joystick(0f, 0f);
+		jump.Act();
+		Assert.True(frog.rb.velocity == new Vector3(0f, 10f, 6f) && frog.GetAbility<Endurance>().Value == 90f);
+		Host.Run(1f);
+		Assert.InRange(frog.transform.position.y, 4.5f, 5.2f);
+		Host.Run(2f);
+		Assert.Equal(0f, frog.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void ALongJumpFliesUntilItLands()
+	{
+		Player player = Spawn(typeof(Endurance), typeof(MoveAbility), typeof(LongJumpAbility), typeof(FlightSpeedAbility), typeof(FlightVectorAbility), typeof(FatigueAbility));
 		player.GetAbility<FlightSpeedAbility>().currentSpeed = 10f;
 		player.GetAbility<FlightVectorAbility>().currentVector = 45f;
 		player.GetAbility<FatigueAbility>().currentFatigue = 30f;
 		LongJumpAbility longJump = player.GetAbility<LongJumpAbility>();
 		Endurance endurance = player.GetAbility<Endurance>();
 		Host.Run(0.1f);
-		jump.Act();
-		Assert.True(body.velocity == new Vector3(0f, 10f, 6f) && endurance.Value == 90f);
 		longJump.Act();
 		Host.Run(0.5f);
-		Assert.True(player.transform.position.y > 1.5f && endurance.Value < 85f);
+		Assert.True(player.transform.position.y > 1.5f && endurance.Value < 90f);
 		Assert.False(player.GetAbility<MoveAbility>().active || longJump.jumpButton.gameObject.activeSelf);
 		Host.Run(1.5f);
 		Assert.Equal(0f, player.transform.position.y, 0.05f);

@@ -16,6 +16,9 @@ public class GrowthTests : GameTest
 		SceneBuilder.Joystick(0f, -1f);
 		Host.Run(1f);
 		Assert.Equal(0.1f, front.GetComponent<Rigidbody>().velocity.z, 3);
+		// Off with its break speed and down onto the ground.
+		Assert.Equal(1.6f, front.transform.position.z, 2);
+		Assert.Equal(-0.5f, front.transform.position.y, 3);
 		Assert.NotNull(back.GetComponent<Rigidbody>());
 		Host.Run(60f, 0.1f);
 		Assert.False(front);

@@ -25,17 +25,8 @@ namespace UnityEngine
 				return;
 			transform.position += motion;
 			var hits = new List<ControllerColliderHit>();
-			foreach (Collider c in Physics.Colliders())
-			{
-				if (c.isTrigger || c.transform.root == transform.root || c is CharacterController cc && !cc.detectCollisions)
-					continue;
-				Bounds other = c.bounds;
-				if (Physics.Push(bounds, other, out _) <= 1e-4f)
-					continue;
-				float depth = Physics.Push(bounds, other, out Vector3 normal, motion);
-				transform.position += normal * depth;
-				hits.Add(new ControllerColliderHit { controller = this, collider = c, moveDirection = motion.normalized, normal = normal, point = Physics.Middle(bounds, other) });
-			}
+			foreach ((Collider c, Vector3 normal, Vector3 point) in Physics.Separate(transform, this, motion))
+				hits.Add(new ControllerColliderHit { controller = this, collider = c, moveDirection = motion.normalized, normal = normal, point = point });
 			foreach (ControllerColliderHit hit in hits)
 				gameObject.Send("OnControllerColliderHit", hit);
 		}

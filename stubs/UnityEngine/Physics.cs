@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	/// <summary>Casts against collider boxes and the contact pass; no dynamics.</summary>
+	/// <summary>Casts against collider boxes, plain bodies and the contact pass; no forces, friction or spin.</summary>
 	public static class Physics
 	{
 		/// <summary>Pairs in contact after the last pass.</summary>
@@ -83,10 +83,58 @@ namespace UnityEngine
 		}
 		#endregion
 
+		#region Bodies
+		/// <summary>
+		/// Each body that is not frozen and has no enabled CharacterController beside it falls while
+		/// useGravity, moves by its velocity and is pushed out of solid colliders of other
+		/// hierarchies, losing the part of its velocity that ran into them.
+		/// </summary>
+		private static void MoveBodies(float dt)
+		{
+			foreach (GameObject go in Host.SceneObjects)
+			{
+				var body = go.GetComponent<Rigidbody>();
+				var cc = go.GetComponent<CharacterController>();
+				if (body == null || !go.activeInHierarchy || body.constraints == RigidbodyConstraints.FreezeAll || cc != null && cc.enabled)
+					continue;
+				if (body.useGravity)
+					body.velocity += gravity * dt;
+				Vector3 motion = body.velocity * dt;
+				go.transform.position += motion;
+				foreach (Collider own in go.GetComponentsInChildren<Collider>())
+					if (own.enabled && !own.isTrigger)
+						foreach ((Collider _, Vector3 normal, Vector3 _) in Separate(go.transform, own, motion))
+							body.velocity -= normal * Mathf.Min(0f, Vector3.Dot(body.velocity, normal));
+			}
+		}
+
+		/// <summary>
+		/// Moves the transform until own leaves every solid collider of another hierarchy it
+		/// penetrates; gives each with the face normal pushed along and the middle of the contact.
+		/// </summary>
+		internal static List<(Collider collider, Vector3 normal, Vector3 point)> Separate(Transform moved, Collider own, Vector3 motion)
+		{
+			var hits = new List<(Collider, Vector3, Vector3)>();
+			foreach (Collider c in Colliders())
+			{
+				if (c.isTrigger || c.transform.root == moved.root || c is CharacterController cc && !cc.detectCollisions)
+					continue;
+				Bounds other = c.bounds;
+				if (Push(own.bounds, other, out _) <= 1e-4f)
+					continue;
+				float depth = Push(own.bounds, other, out Vector3 normal, motion);
+				moved.position += normal * depth;
+				hits.Add((c, normal, Middle(own.bounds, other)));
+			}
+			return hits;
+		}
+		#endregion
+
 		#region Contacts
-		/// <summary>The contact pass: Enter/Stay/Exit messages for touching boxes of different hierarchies.</summary>
+		/// <summary>A fixed step: the bodies move, then the contact pass sends Enter/Stay/Exit messages for touching boxes of different hierarchies.</summary>
 		internal static void Step()
 		{
+			MoveBodies(Time.fixedDeltaTime);
 			var live = new List<Collider>();
 			foreach (Collider c in Colliders())
 				if (!(c is CharacterController cc) || cc.detectCollisions)
