@@ -31,7 +31,7 @@ namespace UnityEngine
 		#region Host calls
 
 		/// <summary>
-		/// One frame of that real length: clocks, Start, fixed steps (FixedUpdate, the contact pass,
+		/// One frame of that real length: clocks, Start, fixed steps (FixedUpdate, the bodies and the contact pass,
 		/// WaitForFixedUpdate coroutines), Update, coroutines, input, then due destroys.
 		/// </summary>
 		public static void Frame(float seconds)
