@@ -170,15 +170,16 @@ public class LongJumpAbility : PassiveAbility
             animal.rb.velocity = vct;
         }
 
-        // Flight is forced to end after maxJumpTime seconds.
-        if (jumpedTime + maxJumpTime < Time.time) AddDeactivator(this);
+        // Flight is forced to end after maxJumpTime seconds, or when the endurance is spent; it
+        // then comes down as a landing does.
+        if (jumpedTime + maxJumpTime < Time.time) AnimalOnCollisionEnter(null);
 
         if (endurance != null)
         {
             endurance.Value -= fatique.currentFatigue * refreshTime;
             if (endurance.Value <= 0)
             {
-                AddDeactivator(this);
+                AnimalOnCollisionEnter(null);
                 WallMoveAbility wallMoveAbility = this.GetAbility<WallMoveAbility>();
                 if (wallMoveAbility != null)
                 {

@@ -220,7 +220,7 @@ public class AbilityTests : GameTest
 	}
 
 	[Fact]
-	public void ALongJumpFliesUntilItLands()
+	public void ALongJumpFliesUntilItLandsOrComesDownWhenItsEnduranceOrTimeEnds()
 	{
 		Player player = Spawn(typeof(Endurance), typeof(MoveAbility), typeof(LongJumpAbility), typeof(FlightSpeedAbility), typeof(FlightVectorAbility), typeof(FatigueAbility));
 		player.GetAbility<FlightSpeedAbility>().currentSpeed = 10f;
@@ -237,6 +237,23 @@ public class AbilityTests : GameTest
 		Assert.Equal(0f, player.transform.position.y, 0.05f);
 		Assert.InRange(player.transform.position.z, 9.5f, 11f);
 		Assert.True(player.GetAbility<MoveAbility>().active && longJump.jumpButton.gameObject.activeSelf && player.useGravity);
+		// A flight that ends in the air, its endurance spent or its time up, comes down as a landing does.
+		endurance.regenRate = 0f;
+		endurance.Value = 6f;
+		longJump.Act();
+		Host.Run(1f);
+		Assert.Equal(0f, player.transform.position.y, 0.05f);
+		Assert.True(player.useGravity && player.cc.detectCollisions && longJump.jumpButton.gameObject.activeSelf);
+		longJump.maxJumpTime = 0.5f;
+		endurance.Value = 100f;
+		longJump.Act();
+		Host.Run(1f);
+		Assert.Equal(0f, player.transform.position.y, 0.05f);
+		float z = player.transform.position.z;
+		SceneBuilder.Joystick(0f, 1f);
+		Host.Run(1f);
+		Assert.Equal(z + 1f, player.transform.position.z, 0.05f);
+		Assert.Equal(0f, player.transform.position.y, 0.05f);
 	}
 
 	#endregion
