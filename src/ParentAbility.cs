@@ -92,6 +92,7 @@ public class ParentAbility : Ability
 		{
 			makeChildAbility.RemoveDeactivator(child);
 			childs.Remove(child);
+			PlayerPrefs.SetInt("childsCount", childs.Count);
 		}
 
 		// The starvation message only shows when the last child died of "starving"; any other

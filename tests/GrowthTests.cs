@@ -112,7 +112,7 @@ public class GrowthTests : GameTest
 	}
 
 	[Fact]
-	public void OnlyTheLastChildStarvingToDeathTellsThePlayer()
+	public void OnlyTheLastChildStarvingToDeathTellsThePlayerAndNoDeadChildComesBackAfterARestart()
 	{
 		var player = Family(250f);
 		var make = player.GetAbility<MakeChildAbility>();
@@ -124,6 +124,10 @@ public class GrowthTests : GameTest
 		Host.Run(0.3f);
 		Assert.Equal("All your kids starved to death!", GameManager.Instance.infoText.text);
 		Assert.True(make.active);
+		// The dead children are not spawned again after a restart.
+		Restart();
+		Family();
+		Assert.Null(Object.FindObjectOfType<Bot>());
 	}
 
 	[Fact]
