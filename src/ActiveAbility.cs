@@ -81,9 +81,7 @@ public abstract class ActiveAbility : Ability
     protected override void OnActivate()
     {
         base.OnActivate();
-        // Unlike OnDeactivate, this does not check button for null, so the player's button must be
-        // assigned.
-        if (animal == Player.Instance)
+        if (animal == Player.Instance && button != null)
         {
             if (changeInteractableValue)
             {

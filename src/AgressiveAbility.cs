@@ -62,6 +62,7 @@ public class AgressiveAbility : PassiveAbility, IItemChecker {
 				var otherHealth = otherAnimal.GetAbility<Health>();
 				if (otherHealth != null && otherHealth.Value > 0f) {
 					otherAnimals.Add(otherAnimal);
+					otherHealth.Death -= RecheckAnimals;
 					otherHealth.Death += RecheckAnimals;
 				}
 			}
@@ -108,12 +109,12 @@ public class AgressiveAbility : PassiveAbility, IItemChecker {
 		}
 	}
 	/// <summary>
-	/// Drops destroyed or dead opponents. With none left, the chase returns to the player.
+	/// Drops destroyed or dead opponents. With none left during a chase, it returns to the player.
 	/// </summary>
 	private void RecheckAnimals(Health health, string source) {
 		otherAnimals.RemoveAll(o => o == null || o.GetAbility<Health>().Value <= 0f);
 
-		if (otherAnimals.Count == 0) {
+		if (activated && otherAnimals.Count == 0) {
 			pathFinder.targetReached = false;
 			pathFinder.SetTarget(this, player);
 		}
@@ -136,6 +137,7 @@ public class AgressiveAbility : PassiveAbility, IItemChecker {
 			var otherHealth = otherAnimal.GetAbility<Health>();
 			if (otherHealth != null && otherHealth.Value > 0f) {
 				otherAnimals.Add(otherAnimal);
+				otherHealth.Death -= RecheckAnimals;
 				otherHealth.Death += RecheckAnimals;
 			}
 		}

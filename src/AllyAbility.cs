@@ -79,6 +79,7 @@ public class AllyAbility : PassiveAbility, IItemChecker {
 			if (dist > maxPlayerDistance) 
 			{
 				enemies.Clear();
+				pathFindAbility.SetTarget(this, ally.transform);
 			}
 
 			// Dead enemies are pruned before deciding whether to attack.
@@ -151,7 +152,7 @@ public class AllyAbility : PassiveAbility, IItemChecker {
 	#endregion
 
 	public void SetAlly(Animal animal) {
-		BotManager.Instance.RemoveBot(animal as Bot);
+		BotManager.Instance.RemoveBot(this.animal as Bot);
 
 		if (pathFindAbility != null)
 			pathFindAbility.SetTagAvailability("home", true);

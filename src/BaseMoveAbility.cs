@@ -121,9 +121,7 @@ public abstract class BaseMoveAbility : PassiveAbility
     {
         if (moveSound != null || idleSound != null) 
         {
-            // Uses refreshTime, not the frame time, so speed is only right when Act's period
-            // matches Update's.
-            velocity = Vector3.Distance(lastPosition, animal.animalTransform.position) / refreshTime;
+            velocity = Vector3.Distance(lastPosition, animal.animalTransform.position) / Time.deltaTime;
         }
         if (moveSound != null)
         {

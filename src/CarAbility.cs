@@ -63,7 +63,7 @@ public class CarAbility : PassiveAbility {
 		{
 			var currentCar = 0;
 
-			if (cars.Count > 1 && modelAbility.totalObjects > 1)
+			if (cars.Count > 1 && modelAbility != null && modelAbility.totalObjects > 1)
 			{
 				//index in customize and car list doesnt math, careful
 				currentCar = modelAbility.selected;

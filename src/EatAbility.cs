@@ -118,7 +118,7 @@ public class EatAbility : ActiveAbility, IItemChecker
 
     public void UncheckItem(GameObject item)
     {
-        var food = item.GetComponent<Food>();
+        var food = Food.Check(item);
         if (food != null)
         {
             // Partly eaten food held in the mouth stays in reach when it leaves the trigger, so

@@ -126,7 +126,7 @@ public class GrabAbility : ActiveAbility, IItemChecker
             {
                 Release(foodInMouth);
             }
-            foodInMouth.SetTrigger(true);
+            foodInMouth.SetTrigger(false);
             // Detaches from the mouth so the item no longer follows the animal.
             foodInMouth.transform.SetParent(null);
             foreach (var ability in abilitiesToDeactivate)
@@ -197,7 +197,7 @@ public class GrabAbility : ActiveAbility, IItemChecker
         // The carried item is ignored here, so leaving the trigger does not end the carry.
         if (foodInMouth == null || !this.foodInMouth.gameObject.Equals(item))
         {
-            Food food = item.GetComponent<Food>();
+            Food food = Food.Check(item);
             if (food != null && RemoveActivator(food))
             {
                 food.Destroyed -= OnDestroyFood;

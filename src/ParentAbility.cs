@@ -73,6 +73,12 @@ public class ParentAbility : Ability
 
 			GrownChild grownChild = new GrownChild(child, pos);
 			grownChilds.Add(grownChild);
+
+			AllyAbility ally = child.GetAbility<AllyAbility>();
+			if (ally != null)
+			{
+				ally.BecameAlly += OnChildBecomeAlly;
+			}
 		}
 	}
 

@@ -86,9 +86,9 @@ public class PlayerTriggerCollider : MonoBehaviour
                 // Destroyed objects never raise OnTriggerExit, so they are pruned here instead.
                 if (collidedObjects[j] == null)
                 {
-                    // RemoveAt shifts the list left, so the element that moves into index j is
-                    // skipped on this pass.
+                    // RemoveAt shifts the list left, so j steps back to the element that moved in.
                     collidedObjects.RemoveAt(j);
+                    j--;
                     continue;
                 }
 

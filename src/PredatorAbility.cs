@@ -41,6 +41,7 @@ public class PredatorAbility : Ability, IItemChecker
 					return;
 				}
 
+				health.Death -= OnOtherAnimalDies;
 				health.Death += OnOtherAnimalDies;
 			}
 		}

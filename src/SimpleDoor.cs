@@ -101,7 +101,7 @@ public class SimpleDoor : MonoBehaviour
         Quaternion initialRotation = transform.localRotation;
 
         // Время поворота зависит от угла, на который нужно повернуться
-        float speed = Vector3.Magnitude(targetRotation.eulerAngles - initialRotation.eulerAngles) * openSpeed;
+        float speed = Quaternion.Angle(initialRotation, targetRotation) * openSpeed;
 
         float progress = 0;
 

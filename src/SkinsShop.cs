@@ -245,12 +245,12 @@ public class SkinsShop : ShopPanel
                     item.stateText.color = defaultColor;
                 }
             }
-            skinsItems[index].stateText.text = "Selected";
+            skinsItems[selectedSkin].stateText.text = "Selected";
             if (changeButton)
             {
-                skinsItems[index].buttonByItem.sprite = selectedSprite;
-                skinsItems[index].buttonByItem.rectTransform.localScale = selectesScale;
-                skinsItems[index].stateText.color = selectedColor;
+                skinsItems[selectedSkin].buttonByItem.sprite = selectedSprite;
+                skinsItems[selectedSkin].buttonByItem.rectTransform.localScale = selectesScale;
+                skinsItems[selectedSkin].stateText.color = selectedColor;
             }
         }
         else

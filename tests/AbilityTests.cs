@@ -41,6 +41,11 @@ public class AbilityTests : GameTest
 		Assert.False(eat.active || eat.gameObject.activeSelf || eat.button.gameObject.activeSelf || eat.button.interactable);
 		eat.RemoveDeactivator(Player.Instance);
 		Assert.True(eat.active && eat.button.gameObject.activeSelf && eat.button.interactable);
+		// A player's ability without a button switches all the same.
+		eat.AddDeactivator(Player.Instance);
+		eat.button = null;
+		eat.RemoveDeactivator(Player.Instance);
+		Assert.True(eat.active);
 	}
 
 	[Fact]

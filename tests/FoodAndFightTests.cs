@@ -31,7 +31,7 @@ public class FoodAndFightTests : GameTest
 	[Fact]
 	public void EatingFoodInReachRaisesHealthAndSatietyAndUsesTheFoodUp()
 	{
-		Player player = Player(typeof(Health), typeof(Satiety), typeof(EatAbility));
+		Player player = Player(typeof(Health), typeof(Satiety), typeof(EatAbility), typeof(GrabAbility));
 		Food food = SceneBuilder.Food(new Vector3(0f, -0.5f, 1.5f));
 		player.GetAbility<Health>().Value = 50f;
 		player.GetAbility<Satiety>().Value = 40f;
@@ -41,6 +41,20 @@ public class FoodAndFightTests : GameTest
 		Assert.True(food == null);
 		Assert.Equal(65f, Stat<Health>(player), 3);
 		Assert.InRange(Stat<Satiety>(player), 54f, 55f);
+		// A food whose box sits on a part of it is out of reach, to eat or grab, once that part leaves.
+		Food far = new GameObject("Food").AddComponent<Food>();
+		far.size = 1f;
+		var part = new GameObject("Part");
+		part.transform.SetParent(far.transform, false);
+		part.AddComponent<BoxCollider>().isTrigger = true;
+		far.transform.position = new Vector3(0f, -0.5f, 1.5f);
+		Host.Run(0.1f);
+		far.transform.position = new Vector3(0f, -0.5f, 20f);
+		Host.Run(0.1f);
+		Assert.False(player.GetAbility<GrabAbility>().active);
+		player.GetAbility<EatAbility>().Act();
+		Host.Run(1f);
+		Assert.True(far != null);
 	}
 
 	[Fact]
@@ -50,14 +64,18 @@ public class FoodAndFightTests : GameTest
 		GrabAbility grab = player.GetAbility<GrabAbility>();
 		grab.releaseRaycastMask = 1;
 		Food food = SceneBuilder.Food(new Vector3(0f, -0.5f, 1.5f));
+		Collider box = food.GetComponent<Collider>();
+		box.isTrigger = false;
 		Host.Run(0.1f);
 		grab.Act();
 		SceneBuilder.Joystick(0f, 1f);
 		Host.Run(2f);
 		Near(grab.mouth.position, food.transform.position);
+		Assert.True(box.isTrigger);
 		grab.Act();
 		Vector3 dropped = food.transform.position;
 		Host.Run(1f);
+		Assert.False(box.isTrigger);
 		Assert.Equal(-1f, dropped.y, 3);
 		Assert.True(dropped.z > 2.5f);
 		Near(dropped, food.transform.position);
@@ -169,7 +187,7 @@ public class FoodAndFightTests : GameTest
 	[Fact]
 	public void AnAttackerFromAnotherSideOutOfReachStillDrawsTheAggressiveBotIntoAFight()
 	{
-		Player(typeof(Health));
+		Player player = Player(typeof(Health));
 		Bot wolf = Bot(0f, -15f, Animal.Side.Enemy, typeof(Health), typeof(MoveAbility), typeof(PathFindAbility), typeof(PeacefulAbility), typeof(AttackAbility), typeof(AgressiveAbility));
 		Bot deer = Bot(10f, -15f, Animal.Side.Ally, typeof(Health), typeof(AttackAbility));
 		Host.Run(3f);
@@ -177,6 +195,13 @@ public class FoodAndFightTests : GameTest
 		Host.Run(2f);
 		Assert.Equal(deer.transform, wolf.GetAbility<PathFindAbility>().target);
 		Assert.False(wolf.GetAbility<MoveAbility>().active);
+		// The player goes far off, so the wolf lets go; the deer dying then does not send it after the player.
+		player.transform.position = new Vector3(0f, 0f, 100f);
+		Host.Run(3f);
+		Assert.False(wolf.GetAbility<AgressiveAbility>().activated);
+		deer.GetAbility<Health>().ApplyDamage(null, "attack", 100f);
+		Host.Run(0.1f);
+		Assert.Equal(wolf.transform, wolf.GetAbility<PathFindAbility>().target);
 	}
 
 	[Fact]
@@ -190,6 +215,7 @@ public class FoodAndFightTests : GameTest
 		allyAbility.allyDefenseRadius = 10f;
 		allyAbility.allyDefenseMask = ~0;
 		allyAbility.SetAlly(player);
+		Assert.DoesNotContain(ally, BotManager.Instance.bots);
 		SceneBuilder.Joystick(0f, 1f);
 		Host.Run(2f);
 		SceneBuilder.Joystick(0f, 0f);
@@ -198,6 +224,10 @@ public class FoodAndFightTests : GameTest
 		Bot foe = Bot(4f, ally.transform.position.z + 3f, Animal.Side.Enemy, typeof(Health), typeof(PathFindAbility), typeof(PeacefulAbility), typeof(AttackAbility), typeof(AgressiveAbility));
 		Host.Run(10f);
 		Assert.True(Stat<Health>(foe) < 100f);
+		// Its owner far away, it leaves the fight and goes back to the owner.
+		player.transform.position = new Vector3(0f, 0f, 100f);
+		Host.Run(5f);
+		Assert.Equal(player.transform, allyAbility.GetAbility<PathFindAbility>().target);
 	}
 
 	[Fact]
@@ -213,6 +243,15 @@ public class FoodAndFightTests : GameTest
 		boom.transform.SetParent(prefab.transform, false);
 		prefab.GetComponentInChildren<CarAbility>(true).explosionEffect = boom;
 		Bot car = Object.Instantiate(prefab);
+		// Two car models, with nothing to choose between them: the first one drives.
+		var cars = (System.Collections.IList)typeof(CarAbility).GetField("cars", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(car.GetAbility<CarAbility>());
+		for (int i = 0; i < 2; i++)
+		{
+			object model = System.Activator.CreateInstance(cars.GetType().GetGenericArguments()[0], true);
+			Set(model, "carModel", new GameObject("Model"));
+			Set(model, "wheels", new Transform[0]);
+			cars.Add(model);
+		}
 		Bot deer = Bot(0f, 8f, Animal.Side.Enemy, typeof(Health));
 		Host.Run(5f);
 		Vector3 stopped = car.transform.position;

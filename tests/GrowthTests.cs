@@ -109,6 +109,11 @@ public class GrowthTests : GameTest
 		Assert.True(Vector3.Distance(grewAt, child.position.XZ()) < 0.02f);
 		Assert.Equal(1.5f, child.localScale.x);
 		Assert.Same(player.GetAbility<ParentAbility>().growUpAge, child.GetComponentInChildren<AgeAbility>().currentAge);
+		// Once it has become an ally it is no longer saved as a grown child.
+		child.GetComponentInChildren<AllyAbility>().SetAlly(player);
+		Restart();
+		Family();
+		Assert.Null(Object.FindObjectOfType<Bot>());
 	}
 
 	[Fact]
