@@ -19,12 +19,12 @@ public class Breakeable : MonoBehaviour
   {
     // Damage applies only while health is positive; once broken, later hits only push the existing
     // body.
-    if ((double) this.health > 0.0)
+    if (this.health > 0f)
     {
       this.health -= damage;
-      if ((double) this.health <= 0.0)
+      if (this.health <= 0f)
       {
-        if ((UnityEngine.Object) this.rb == (UnityEngine.Object) null)
+        if (this.rb == null)
         {
           this.rb = this.gameObject.AddComponent<Rigidbody>();
           this.rb.mass = this.mass;
@@ -33,12 +33,12 @@ public class Breakeable : MonoBehaviour
         // Uses the mass field, not the body's: force 500, multiplier 1 and mass 100 give a speed
         // of 5.
         this.rb.velocity = force * this.breakForceMultiplier / this.mass;
-        UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject, 60f);
+        Destroy(this.gameObject, 60f);
       }
     }
     else
     {
-      if (!((UnityEngine.Object) this.rb != (UnityEngine.Object) null))
+      if (this.rb == null)
         return;
       this.rb.velocity = force * this.breakForceMultiplier / this.mass;
     }

@@ -19,23 +19,23 @@ public class Food : MonoBehaviour
 
   public static Food Check(GameObject target)
   {
-    if ((UnityEngine.Object) target == (UnityEngine.Object) null)
-      return (Food) null;
-    Food component = target.GetComponent<Food>();
-    if ((UnityEngine.Object) component == (UnityEngine.Object) null)
-      component = target.GetComponentInParent<Food>();
-    return component;
+    if (target == null)
+      return null;
+    Food food = target.GetComponent<Food>();
+    if (food == null)
+      food = target.GetComponentInParent<Food>();
+    return food;
   }
 
   private void Awake()
   {
     // A zero size is replaced by the summed diagonals of all child renderer bounds.
-    if ((double) this.size == 0.0)
+    if (this.size == 0f)
     {
-      foreach (Renderer componentsInChild in this.GetComponentsInChildren<Renderer>())
-        this.size += componentsInChild.bounds.size.magnitude;
+      foreach (Renderer renderer in this.GetComponentsInChildren<Renderer>())
+        this.size += renderer.bounds.size.magnitude;
     }
-    this.colliders = new List<Collider>((IEnumerable<Collider>) this.GetComponentsInChildren<Collider>());
+    this.colliders = new List<Collider>(this.GetComponentsInChildren<Collider>());
     for (int index = 0; index < this.colliders.Count; ++index)
     {
       // Triggers are dropped only while more than one collider remains, so a lone trigger collider
@@ -52,26 +52,26 @@ public class Food : MonoBehaviour
   {
     // Returns the clamped progress gained: at 0.8 with damage 0.5, progress becomes 1.3 and 0.2 is
     // returned.
-    float num1 = (double) this.progress >= 1.0 ? 1f : this.progress;
-    if ((double) this.progress < 1.0)
+    float progressBefore = this.progress >= 1f ? 1f : this.progress;
+    if (this.progress < 1f)
     {
       this.progress += damage;
-      if ((double) this.progress >= 1.0)
+      if (this.progress >= 1f)
       {
         target.Ate(this);
         if (!this.infinite)
         {
           // Destroy is deferred to the end of the frame, so this component and its parent link
           // still work below.
-          UnityEngine.Object.Destroy((UnityEngine.Object) this);
-          Animal component1 = this.GetComponent<Animal>();
-          if ((UnityEngine.Object) component1 != (UnityEngine.Object) null)
+          Destroy(this);
+          Animal animal = this.GetComponent<Animal>();
+          if (animal != null)
           {
-            component1.enabled = false;
-            DestroyManager.Destroy(component1.gameObject, 0.0f, false);
+            animal.enabled = false;
+            DestroyManager.Destroy(animal.gameObject, 0.0f, false);
           }
           else
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.gameObject);
+            Destroy(this.gameObject);
           if (this.needToDestroyParent)
           {
             // This object is still a child here, so a count of one means the parent would be left
@@ -80,14 +80,13 @@ public class Food : MonoBehaviour
               DestroyManager.Destroy(this.transform.parent.gameObject, 0.0f, false);
           }
           else
-            this.transform.SetParent((Transform) null);
+            this.transform.SetParent(null);
         }
         else
           this.progress = 0.0f;
       }
     }
-    float num2 = (double) this.progress >= 1.0 ? 1f : this.progress;
-    return num2 - num1;
+    return (this.progress >= 1f ? 1f : this.progress) - progressBefore;
   }
 
   public void SetTrigger(bool isTrigger)
