@@ -88,11 +88,11 @@ public class AllyAbility : PassiveAbility, IItemChecker {
 				attackAbility.Act();
 		} else 
 		{
-			var allyAnimal = (pathFindAbility.target.GetComponent<Animal>());
-			var allyHealth = allyAnimal != null ? allyAnimal.GetAbility<Health>() : null;
+			var targetAnimal = pathFindAbility.target.GetComponent<Animal>();
+			var targetHealth = targetAnimal != null ? targetAnimal.GetAbility<Health>() : null;
 			// && binds tighter than ||. Searching happens while following the ally, or when the
 			// current target animal has zero health.
-			if (pathFindAbility.target == ally.transform || allyAnimal != null && allyHealth != null && allyHealth.Value == 0) {
+			if (pathFindAbility.target == ally.transform || targetAnimal != null && targetHealth != null && targetHealth.Value == 0) {
 				bool foundAnyone = false;
 
 				// The sweep runs straight up for one radius, covering the sphere around the animal

@@ -95,9 +95,9 @@ public class CarAbility : PassiveAbility {
 			if (this.animal.cc != null)
 				this.animal.cc.enabled = false;
 
-			var anihealth = animal.GetAbility<Health>();
-			if (anihealth != null)
-				anihealth.ApplyDamage(this, "hit by car", 50, false, true);
+			var animalHealth = animal.GetAbility<Health>();
+			if (animalHealth != null)
+				animalHealth.ApplyDamage(this, "hit by car", 50, false, true);
 
 			moveAbility.enabled = false;
         }

@@ -172,13 +172,13 @@ public class GrabAbility : ActiveAbility, IItemChecker
         Food food = Food.Check(item);
         if (food != null)
         {
-            Animal a = item.GetComponent<Animal>();
+            Animal otherAnimal = item.GetComponent<Animal>();
             // Living animals and animals on the same side cannot be grabbed; a dead animal of
             // another side can.
-            if (a != null) // Ну баг там всякий с юнити...
+            if (otherAnimal != null) // Ну баг там всякий с юнити...
             {
-                Health h = a.GetAbility<Health>();
-                if ((h != null && h.Value > 0f) || a.side == animal.side)
+                Health otherHealth = otherAnimal.GetAbility<Health>();
+                if ((otherHealth != null && otherHealth.Value > 0f) || otherAnimal.side == animal.side)
                     return;
             }
             // Size limit scales with the animal's z scale. For example, size 2 at scale 1.5
@@ -233,14 +233,14 @@ public class GrabAbility : ActiveAbility, IItemChecker
         yield return new WaitForSeconds(1.5f);
         UIController.Instance.FadeTo(new Color(0f, 0f, 0f, 0f), 1f);
 
-        var fooodBag = Instantiate(GamePrefabs.Prefabs.FoodBag, animal.transform.position, Quaternion.identity);
-        var bagFood = fooodBag.GetComponent<Food>();
+        var foodBag = Instantiate(GamePrefabs.Prefabs.FoodBag, animal.transform.position, Quaternion.identity);
+        var bagFood = foodBag.GetComponent<Food>();
         bagFood.size = bagingFoot.size;
         bagFood.isBag = true;
         // Removes the original food from the trigger before it is destroyed, so it cannot stay an
         // activator.
         triggerCollider.OnTriggerExit(bagingFoot.GetComponent<Collider>());
-        fooodBag.tag = "food";
+        foodBag.tag = "food";
         if (playerAbility)
         {
             buttonImage.sprite = releaseSprite;

@@ -16,7 +16,7 @@ public class LongJumpAbility : PassiveAbility
     private Endurance endurance;
     private FlightSpeedAbility speed;
     private FlightDistanceAbility distance;
-    private FatigueAbility fatique;
+    private FatigueAbility fatigue;
     private FlightVectorAbility vector;
     private float jumpedTime;
 
@@ -37,7 +37,7 @@ public class LongJumpAbility : PassiveAbility
         endurance = this.GetAbility<Endurance>();
         speed = this.GetAbility<FlightSpeedAbility>();
         distance = this.GetAbility<FlightDistanceAbility>();
-        fatique = this.GetAbility<FatigueAbility>();
+        fatigue = this.GetAbility<FatigueAbility>();
         vector = this.GetAbility<FlightVectorAbility>();
         base.AbilityStart();
     }
@@ -99,7 +99,7 @@ public class LongJumpAbility : PassiveAbility
         {
             JumpAct();
         }
-        else if (endurance == null || endurance.Value >= fatique.currentFatigue * refreshTime)
+        else if (endurance == null || endurance.Value >= fatigue.currentFatigue * refreshTime)
         {
             // currentVector is the launch angle in degrees, measured up from forward in local
             // space.
@@ -176,7 +176,7 @@ public class LongJumpAbility : PassiveAbility
 
         if (endurance != null)
         {
-            endurance.Value -= fatique.currentFatigue * refreshTime;
+            endurance.Value -= fatigue.currentFatigue * refreshTime;
             if (endurance.Value <= 0)
             {
                 AnimalOnCollisionEnter(null);

@@ -34,11 +34,11 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 	private List<Health> otherAnimalsHealths;
 	private List<PoisonedHealth> poisonedHealths;
 
-	private List<Health> heathsToRemove;
+	private List<Health> healthsToRemove;
 
 	public override void AbilityAwake()
 	{
-		heathsToRemove = new List<Health>();
+		healthsToRemove = new List<Health>();
 		otherAnimalsHealths = new List<Health>();
 		poisonedHealths = new List<PoisonedHealth>();
 
@@ -113,7 +113,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 		}
 		else if (fireStartTime != -1)
 		{
-			heathsToRemove.Clear();
+			healthsToRemove.Clear();
 			foreach (Health health in otherAnimalsHealths)
 			{
 				if (health == null)
@@ -128,7 +128,7 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 				{
 					// Dead targets are collected and removed after the loop, because removing from
 					// the list inside the foreach would throw.
-					heathsToRemove.Add(health);
+					healthsToRemove.Add(health);
 				}
 
 				if (Attacked != null)
@@ -137,9 +137,9 @@ public class PoisonAttack : ActiveAbility, IItemChecker
 				}
 			}
 
-			if (heathsToRemove.Count != 0)
+			if (healthsToRemove.Count != 0)
 			{
-				foreach (Health health in heathsToRemove)
+				foreach (Health health in healthsToRemove)
 				{
 					otherAnimalsHealths.Remove(health);
 				}

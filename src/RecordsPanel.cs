@@ -8,9 +8,9 @@ public class RecordsPanel : MonoBehaviour {
 	public Text spawnedText;
 	public Text rewardText;
 
-	public void Set(int meters, int killedAnaimals, int spawnedAnimals) {
+	public void Set(int meters, int killedAnimals, int spawnedAnimals) {
 		distanceText.text = meters + " meters";
-		killedText.text = killedAnaimals + " defeat";
+		killedText.text = killedAnimals + " defeat";
 		spawnedText.text = spawnedAnimals + " allies";
 	}
 
@@ -18,8 +18,8 @@ public class RecordsPanel : MonoBehaviour {
 	/// Writes the reward, then the shared fields; the three-argument overload leaves rewardText as
 	/// it was.
 	/// </summary>
-	public void Set(int meters, int killedAnaimals, int spawnedAnimals, int reward) {
+	public void Set(int meters, int killedAnimals, int spawnedAnimals, int reward) {
 		rewardText.text = reward.ToString ();
-		Set (meters, killedAnaimals, spawnedAnimals);
+		Set (meters, killedAnimals, spawnedAnimals);
 	}
 }

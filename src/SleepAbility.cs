@@ -42,10 +42,10 @@ public class SleepAbility : ActiveAbility, IItemChecker
 
 	public void CheckItem(GameObject item)
 	{
-		Home ho = item.GetComponent<Home>();
-		if (ho != null)
+		Home itemHome = item.GetComponent<Home>();
+		if (itemHome != null)
 		{
-			home = ho;
+			home = itemHome;
 			AddActivator(item);
 		}
 	}

@@ -71,15 +71,15 @@ public class SpawnAlliesAbility : ActiveAbility
 					// unit on every axis.
 					Vector3 randomPosition = spawner.transform.position + ((Vector3)Random.insideUnitSphere.XZ()).normalized * spawnRadius + Vector3.one / 2f;
 					Bot spawned = Instantiate(allyPrefab, randomPosition, Quaternion.identity);
-					AllyAbility alAbility = spawned.GetAbility<AllyAbility>();
-					alAbility.SetAlly(this.animal);
+					AllyAbility allyAbility = spawned.GetAbility<AllyAbility>();
+					allyAbility.SetAlly(this.animal);
 
 					sizeOfPackAbility.spawned++;
 
 					// Stats grow linearly with level; for example, base 100, bonus 20 and level 2
 					// gives 140.
-					alAbility.GetAbility<Health>().maxValue = allyHealthAbility.baseHealth + allyHealthAbility.perLevelBonus * allyHealthAbility.level;
-					alAbility.GetAbility<AttackAbility>().damage = allyAttackAbility.baseAttack + allyAttackAbility.perLevelBonus * allyAttackAbility.level;
+					allyAbility.GetAbility<Health>().maxValue = allyHealthAbility.baseHealth + allyHealthAbility.perLevelBonus * allyHealthAbility.level;
+					allyAbility.GetAbility<AttackAbility>().damage = allyAttackAbility.baseAttack + allyAttackAbility.perLevelBonus * allyAttackAbility.level;
 				}
 				Destroy(spawner.gameObject);
 			}

@@ -49,17 +49,17 @@ public class SplashBloodAbility : Ability
 		// frame.
 		if (!message.Equals("Poisoned"))
 		{
-			GameObject sprPrefab;
+			GameObject blood;
 			if (bloodOnAbilityPosition)
 			{
-				sprPrefab = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), transform.position, animal.animalTransform.rotation);
+				blood = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), transform.position, animal.animalTransform.rotation);
 			}
 			else
 			{
-				sprPrefab = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), animal.animalTransform.position, animal.animalTransform.rotation);
+				blood = Instantiate(GamePrefabs.Prefabs.bloodParticles.RandomItem(), animal.animalTransform.position, animal.animalTransform.rotation);
 			}
 
-			Destroy(sprPrefab, 5);
+			Destroy(blood, 5);
 		}
 	}
 }

@@ -1,12 +1,11 @@
 using System.Collections;
 using UnityEngine;
-using IPrefix = PrefixAttribute;
 
 /// <summary>
 /// Only works with a capsule collider; without one AbilityStart deactivates the ability through the
 /// animal.
 /// </summary>
-[Prefix ("'Тараканье' передвижение", "Работает только с капсульным коллайдером", IPrefix.PrefixType.Show)]
+[Prefix ("'Тараканье' передвижение", "Работает только с капсульным коллайдером", PrefixAttribute.PrefixType.Show)]
 [UsesAnimation("", "", UsesAnimationAttribute.MoveType.All, tag = "surfaceMove")]
 public class WallMoveAbility : BaseMoveAbility
 {

@@ -28,7 +28,7 @@ public class SimpleSwipe : MonoBehaviour
 	float mouseCurrY;
 	float mousePrevY;
 
-	bool b;
+	bool sampling;
 
 
 	float dt;
@@ -40,10 +40,10 @@ public class SimpleSwipe : MonoBehaviour
 			if (Input.GetMouseButtonDown(0))
 			{
 
-				// Sampling stays open for 1000 seconds from the press; once dt drops below zero, b
-				// stops sampling until the next press.
+				// Sampling stays open for 1000 seconds from the press; once dt drops below zero, it
+				// stops until the next press.
 				dt = 1000;
-				b = true;
+				sampling = true;
 				dy = 0;
 				mouseCurrX = Input.mousePosition.x;
 				mousePrevX = mouseCurrX;
@@ -64,7 +64,7 @@ public class SimpleSwipe : MonoBehaviour
 			if (dt < 0)
 			{
 				dt = 0;
-				b = false;
+				sampling = false;
 			}
 			else
 			{
@@ -72,7 +72,7 @@ public class SimpleSwipe : MonoBehaviour
 					dt -= Time.unscaledDeltaTime;
 				else
 					dt -= Time.deltaTime;
-				if (b)
+				if (sampling)
 				{
 
 					mousePrevX = mouseCurrX;
