@@ -231,7 +231,7 @@ public class GrabAbility : ActiveAbility, IItemChecker
         UIController.Instance.FadeTo(Color.black, 1f);
         UIController.Instance.ShowProgressBar(grabSprite, 0f, 1f, 1.2f, true);
         yield return new WaitForSeconds(1.5f);
-        UIController.Instance.FadeTo(new Color(0f, 0f, 0f, 0f), 1f);
+        UIController.Instance.FadeTo(Color.clear, 1f);
 
         var foodBag = Instantiate(GamePrefabs.Prefabs.FoodBag, animal.transform.position, Quaternion.identity);
         var bagFood = foodBag.GetComponent<Food>();

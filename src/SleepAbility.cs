@@ -73,7 +73,7 @@ public class SleepAbility : ActiveAbility, IItemChecker
 			animal.cc.enabled = false;
 		}
 
-		RigidbodyConstraints constraints = animal.rb != null ? animal.rb.constraints : 0;
+		RigidbodyConstraints constraints = animal.rb != null ? animal.rb.constraints : RigidbodyConstraints.None;
 
 		disabledAbilities = new List<Ability>();
 		foreach (Ability ability in animal.abilities)
@@ -107,7 +107,7 @@ public class SleepAbility : ActiveAbility, IItemChecker
 
 		Time.timeScale = 1;
 
-		UIController.Instance.FadeTo(new Color(0f, 0f, 0f, 0f), 1);
+		UIController.Instance.FadeTo(Color.clear, 1);
 		UIController.Instance.SetControlButtons(true);
 
 		if (animal.rb != null)

@@ -69,7 +69,7 @@ public class SpawnAlliesAbility : ActiveAbility
 				{
 					// Allies are placed on a circle of spawnRadius, lifted and shifted by half a
 					// unit on every axis.
-					Vector3 randomPosition = spawner.transform.position + ((Vector3)Random.insideUnitSphere.XZ()).normalized * spawnRadius + Vector3.one / 2f;
+					Vector3 randomPosition = spawner.transform.position + Random.insideUnitSphere.XZ().normalized * spawnRadius + Vector3.one / 2f;
 					Bot spawned = Instantiate(allyPrefab, randomPosition, Quaternion.identity);
 					AllyAbility allyAbility = spawned.GetAbility<AllyAbility>();
 					allyAbility.SetAlly(this.animal);
