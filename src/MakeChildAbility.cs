@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -17,11 +16,8 @@ public class MakeChildAbility : ActiveAbility
 	public override void Act()
 	{
 		base.Act();
-		Bot prefab = GamePrefabs.Prefabs.allies.Where(b => b.GetComponentInChildren<ChildAbility>() != null).ToArray().RandomItem();
-		Bot bot = Instantiate(prefab, animal.animalTransform.position.RandomizeXZ(1f) + Vector3.up * 0.1f, Quaternion.identity);
-		ChildAbility child = bot.GetAbility<ChildAbility>();
 		ParentAbility parent = GetAbility<ParentAbility>();
-		child.parent = parent;
+		ChildAbility child = parent.SpawnChild();
 		// ParentAbility removes this when the child dies.
 		AddDeactivator(child);
 		if (ChildBorn != null)

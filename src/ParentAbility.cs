@@ -197,7 +197,7 @@ public class ParentAbility : Ability
 		childs.Clear();
 	}
 
-	private ChildAbility SpawnChild()
+	public ChildAbility SpawnChild()
 	{
 		var prefab = GamePrefabs.Prefabs.allies.Where(b => b.GetComponentInChildren<ChildAbility>() != null).ToArray().RandomItem();
 
